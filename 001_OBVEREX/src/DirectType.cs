@@ -1,0 +1,11 @@
+namespace OBVEREX
+{
+    /// <summary>
+    /// Forward is 0, Backward is 1; reordering changes stored numeric values.
+    /// </summary>
+    public enum DirectType
+    {
+        Forward,
+        Backward
+    }
+}

@@ -1,0 +1,24 @@
+namespace OBVEREX
+{
+    /// <summary>
+    /// Underlying values run 0 to 10 in declared order; insert new members only at the end.
+    /// </summary>
+    public enum EffectType
+    {
+        RainbowWave,
+        ColorShift,
+        ColorPulse,
+        ColorWave,
+        Static,
+
+        Temperature,
+        Visor,
+        Marquee,
+        Blink,
+        Sequential,
+        Rainbow
+
+     
+
+    }
+}

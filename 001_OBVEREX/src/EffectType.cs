@@ -1,7 +1,7 @@
 namespace OBVEREX
 {
     /// <summary>
-    /// Underlying values run 0 to 10 in declared order; insert new members only at the end.
+    /// Underlying values run 0 to 20 in declared order; insert new members only at the end.
     /// </summary>
     public enum EffectType
     {
@@ -16,7 +16,17 @@ namespace OBVEREX
         Marquee,
         Blink,
         Sequential,
-        Rainbow
+        Rainbow,
+        Wave,
+        ColorFul,
+        Breath,
+        Swing,
+        Gradient,
+        Bounce,
+        Float,
+        Suit,
+        Battery_Static,
+        Battery_Multi
 
      
 

@@ -7,7 +7,6 @@ using System.Threading;
 using UsbLibrary;
 using System.IO.Ports;
 using Razer.Chroma.Broadcast;
-using Fan;
 using Newtonsoft.Json.Linq;
 
 namespace Z_SYNC
@@ -246,13 +245,13 @@ namespace Z_SYNC
                 // values outside the listed cases leave the controls as they were.
                 switch (patternDetail.SpeedType)
                 {
-                    case SpeedType.Slow:
+                    case SpeedType.low:
                         this.tbPatternDetailSpeed.Value = 0;
                         break;
-                    case SpeedType.Normal:
+                    case SpeedType.medium:
                         this.tbPatternDetailSpeed.Value = 1;
                         break;
-                    case SpeedType.Fast:
+                    case SpeedType.high:
                         this.tbPatternDetailSpeed.Value = 2;
                         break;
                 }
@@ -272,7 +271,7 @@ namespace Z_SYNC
                     case SelectType.Alternating:
                         this.rdPatternDetailAlternating.Checked = true;
                         break;
-                    case SelectType.Random:
+                    case SelectType.Randomcolor:
                         this.rdPatternDetailRandomColor.Checked = true;
                         break;
                 }
@@ -461,13 +460,13 @@ namespace Z_SYNC
             switch (speedValue)
             {
                 case 0:
-                    control.PatternDetail.SpeedType = SpeedType.Slow;
+                    control.PatternDetail.SpeedType = SpeedType.low;
                     break;
                 case 1:
-                    control.PatternDetail.SpeedType = SpeedType.Normal;
+                    control.PatternDetail.SpeedType = SpeedType.medium;
                     break;
                 case 2:
-                    control.PatternDetail.SpeedType = SpeedType.Fast;
+                    control.PatternDetail.SpeedType = SpeedType.high;
                     break;
             }
         }
@@ -605,7 +604,7 @@ namespace Z_SYNC
             if (control == null)
                 return;
 
-            control.PatternDetail.SelectType = SelectType.Random;
+            control.PatternDetail.SelectType = SelectType.Randomcolor;
         }
 
         private void rdPatternDetailRandomColor_CheckedChanged(object sender, EventArgs e)
@@ -1054,6 +1053,7 @@ namespace Z_SYNC
             if (chromaBroadcastApi == null)
             {
                 chromaBroadcastApi = new RzChromaBroadcastAPI();
+                chromaBroadcastApi.ConnectionChanged += RazerConnectionInfoFunc;
                 chromaBroadcastApi.Init(ObverexGuidForRazer);
             }
         }

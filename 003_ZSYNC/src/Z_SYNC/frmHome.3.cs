@@ -348,10 +348,11 @@ namespace Z_SYNC
                 this.cbLanguage.SelectedIndex = (int)configInfo.Language;
                 // Changing this index raises cbSkin_SelectedIndexChanged, which applies the skin's
                 // default colours and saves. The saved colours must therefore be applied after
-                // this line, or the skin defaults would replace them.
+                // this line, or the skin defaults would replace them, and saved again.
                 this.cbSkin.SelectedIndex = (int)configInfo.Skin;
                 SetAllTextColor(configInfo.TextColor);
                 SetAllAccentColor(configInfo.AccentColor);
+                SaveConfig();
             }
             catch (Exception)
             {
@@ -631,13 +632,13 @@ namespace Z_SYNC
                     switch (this.tbPatternDetailAllSpeed.Value)
                     {
                         case 0:
-                            led.PatternDetail.SpeedType = SpeedType.Volatile;
+                            led.PatternDetail.SpeedType = SpeedType.low;
                             break;
                         case 1:
-                            led.PatternDetail.SpeedType = SpeedType.Flicker;
+                            led.PatternDetail.SpeedType = SpeedType.medium;
                             break;
                         case 2:
-                            led.PatternDetail.SpeedType = SpeedType.Fixed;
+                            led.PatternDetail.SpeedType = SpeedType.high;
                             break;
                     }
                 }

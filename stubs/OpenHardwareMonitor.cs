@@ -1,7 +1,7 @@
-// Stands in for OpenHardwareMonitorLib (namespace OpenHardwareMonitor.Hardware), which no package
-// registry serves here: a small working replacement with only the members Z_SYNC calls. It reads
-// this machine's figures where Linux exposes them (/proc/cpuinfo, /proc/stat, /sys/class/hwmon,
-// /sys/class/thermal, /sys/class/dmi/id, mounted drives). A sensor with no reading has a null Value.
+// Stands in for OpenHardwareMonitorLib (OpenHardwareMonitor.Hardware), which no registry serves here:
+// a small working replacement with only the members Z_SYNC calls, reading this machine's figures
+// where Linux exposes them (/proc, /sys/class/hwmon, thermal and dmi, mounted drives). Nothing is
+// made up: a sensor with no reading has a null Value.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace OpenHardwareMonitor.Hardware
 {
-    public enum SensorType { Voltage, Clock, Temperature, Load, Fan }
+    public enum SensorType { Voltage, Temperature, Load, Fan }
 
     public enum HardwareType { Mainboard, CPU, GPU, HDD }
 
@@ -89,10 +89,15 @@ namespace OpenHardwareMonitor.Hardware
             catch (Exception) { return null; }
         }
 
+        static string[] Dirs(string path, string pattern)
+        {
+            return Directory.Exists(path) ? Directory.GetDirectories(path, pattern) : new string[0];
+        }
+
         /// <summary>Lists the enabled hardware that has a readable sensor and takes the first sample.</summary>
         public void Open()
         {
-            string model = (ReadText("/proc/cpuinfo") ?? "").Split('\n').FirstOrDefault(l => l.StartsWith("model name"));
+            string model = ReadText("/proc/cpuinfo").Split('\n').FirstOrDefault(l => l.StartsWith("model name"));
             Hardware cpu = new Hardware { Name = model != null ? model.Split(':')[1].Trim() : "CPU", HardwareType = HardwareType.CPU };
             string board = (ReadText("/sys/class/dmi/id/board_vendor") + " " + ReadText("/sys/class/dmi/id/board_name")).Trim();
             Hardware mainboard = new Hardware { Name = board != "" ? board : "Mainboard", HardwareType = HardwareType.Mainboard };
@@ -102,43 +107,35 @@ namespace OpenHardwareMonitor.Hardware
             long[] last = null;
             cpu.List.Add(new Sensor { Name = "CPU Total", SensorType = SensorType.Load, Read = () =>
             {
-                long[] f = (ReadText("/proc/stat") ?? "").Split('\n')[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Take(8).Select(long.Parse).ToArray();
+                long[] f = ReadText("/proc/stat").Split('\n')[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Take(8).Select(long.Parse).ToArray();
                 long[] now = { f[3] + f[4], f.Sum() };
                 float? load = last != null && now[1] > last[1] ? 100f - 100f * (now[0] - last[0]) / (now[1] - last[1]) : (float?)null;
                 last = now;
                 return load;
             } });
 
-            foreach (string dir in Directory.Exists("/sys/class/hwmon") ? Directory.GetDirectories("/sys/class/hwmon") : new string[0])
+            foreach (string dir in Dirs("/sys/class/hwmon", "*"))
             {
                 string name = ReadText(Path.Combine(dir, "name")) ?? "hwmon";
                 Hardware target = CpuDrivers.Contains(name) ? cpu : mainboard;
                 if (GpuDrivers.Contains(name))
                     list.Add(target = new Hardware { Name = name, HardwareType = HardwareType.GPU });
-                foreach (string file in Directory.GetFiles(dir, "*_input").OrderBy(f => f))
+                foreach (string file in Directory.GetFiles(dir, "temp*_input").Concat(Directory.GetFiles(dir, "fan*_input")))
                 {
                     string prefix = file.Substring(0, file.Length - "_input".Length);
-                    string label = ReadText(prefix + "_label") ?? name + " " + Path.GetFileName(prefix);
-                    if (Path.GetFileName(file).StartsWith("temp"))
-                        target.Add(label, SensorType.Temperature, file, 1000f);
-                    else if (Path.GetFileName(file).StartsWith("fan"))
-                        target.Add(label, SensorType.Fan, file, 1f);
+                    bool fan = Path.GetFileName(file).StartsWith("fan");
+                    target.Add(ReadText(prefix + "_label") ?? name + " " + Path.GetFileName(prefix), fan ? SensorType.Fan : SensorType.Temperature, file, fan ? 1f : 1000f);
                 }
             }
-            foreach (string dir in Directory.Exists("/sys/class/thermal") ? Directory.GetDirectories("/sys/class/thermal", "thermal_zone*") : new string[0])
+            foreach (string dir in Dirs("/sys/class/thermal", "thermal_zone*"))
             {
                 string type = ReadText(Path.Combine(dir, "type")) ?? Path.GetFileName(dir);
                 (type.Contains("cpu") || type.Contains("x86_pkg") ? cpu : mainboard).Add(type, SensorType.Temperature, Path.Combine(dir, "temp"), 1000f);
             }
 
             // One disk per fixed drive mounted from a block device, each device once.
-            Dictionary<string, string> devices = new Dictionary<string, string>();
-            foreach (string line in (ReadText("/proc/mounts") ?? "").Split('\n'))
-            {
-                string[] f = line.Split(' ');
-                if (f.Length > 1 && f[0].StartsWith("/dev/"))
-                    devices[f[1]] = f[0];
-            }
+            Dictionary<string, string> devices = ReadText("/proc/mounts").Split('\n').Select(l => l.Split(' ')).Where(f => f[0].StartsWith("/dev/"))
+                .GroupBy(f => f[1]).ToDictionary(g => g.Key, g => g.Last()[0]);
             HashSet<string> seen = new HashSet<string>();
             foreach (DriveInfo drive in DriveInfo.GetDrives())
             {

@@ -233,8 +233,10 @@ namespace OBVEREX {
             lock (bufferLock) {
                 g.Clear(Color.Transparent);
                 float w = bitmap.Width, h = bitmap.Height, r = Math.Min(w, h) * 0.35f;
-                // A tenth of the short side, less where the dots would touch.
+                // A tenth of the short side, narrower where the dots would touch; strip bar dots
+                // keep a quarter of the height.
                 float d = type == LedControlType.LedFan ? Math.Min(r / 3.5f, 5 * r / n) : Math.Min(h / 4, (w - 8) * 0.8f / n);
+                float dh = type == LedControlType.LedFan ? d : h / 4;
                 for (int i = 0; i < n; i++) {
                     if (!on[i])
                         continue;
@@ -243,7 +245,7 @@ namespace OBVEREX {
                         ? new PointF(w / 2 + r * (float)Math.Sin(a), h / 2 - r * (float)Math.Cos(a))
                         : new PointF(4 + (w - 8) * (i + 0.5f) / n, h * 0.6f);
                     using (SolidBrush brush = new SolidBrush(output[i])) {
-                        g.FillEllipse(brush, pt.X - d / 2, pt.Y - d / 2, d, d);
+                        g.FillEllipse(brush, pt.X - d / 2, pt.Y - dh / 2, d, dh);
                     }
                 }
             }

@@ -88,6 +88,8 @@ namespace Z_SYNC
             OBVEREX.MonitorLabel label = new OBVEREX.MonitorLabel(style, sensor.SensorType, this.GetMonitorControlBackColor(), this.btnTextColor.BackColor, this.btnAccentColor.BackColor);
             label.Title = sensor.Name;
             label.Location = location;
+            // Its fonts are in pixels; scaled to the form's font it would outgrow its place in the grid.
+            label.AutoScaleMode = AutoScaleMode.None;
             parent.Controls.Add(label);
             return label;
         }

@@ -12,6 +12,9 @@ namespace Z_SYNC
         {
             if (disposing && (components != null))
             {
+                // Mono's NotifyIcon(IContainer) does not join the container; left to its
+                // finalizer, it would remove the tray icon after the display is gone.
+                notifyIcon1.Dispose();
                 components.Dispose();
             }
             base.Dispose(disposing);

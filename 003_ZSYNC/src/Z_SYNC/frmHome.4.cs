@@ -499,11 +499,16 @@ namespace Z_SYNC
 
         /// <summary>
         /// Rebuilds the home tiles from LedChannelInfo: eight entries a group, the tile of channel
-        /// i at index i, null where the group has none; then the home animation runs them.
+        /// i at index i, null where the group has none; then the home animation runs them. The
+        /// editor's previews stop, but for the applied mode's output.
         /// </summary>
         private void LoadLedChannelInfoHome()
         {
             this.StopPatternAnimation();
+            if (this.LedMode != LedModeType.Custom)
+                this.StopCustomAnimation();
+            if (this.LedMode != LedModeType.Chroma)
+                this.StopRazerSync();
             this.StopHomeAnimation();
             for (int group = 1; group <= 2; group++)
             {

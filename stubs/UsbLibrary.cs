@@ -27,10 +27,18 @@ namespace UsbLibrary
 
     public class SpecifiedDevice
     {
-        /// <summary>Writes the report as one line such as "00 35 00 00 10 ...".</summary>
+        /// <summary>
+        /// Writes the report as one line such as "00 35 00 00 10 ...". The program stops its
+        /// stream threads with Thread.Abort, which waits for a finally block: aborted inside a
+        /// console write, Mono leaves the console broken or crashes.
+        /// </summary>
         public void SendData(byte[] data)
         {
-            Console.Out.WriteLine(BitConverter.ToString(data).Replace('-', ' '));
+            try { }
+            finally
+            {
+                Console.Out.WriteLine(BitConverter.ToString(data).Replace('-', ' '));
+            }
         }
     }
 }

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
 using OBVEREX;
 using Razer.Chroma.Broadcast;
 using Xunit;
@@ -233,23 +235,38 @@ namespace Z_SYNC.Tests
         [Fact]
         public void CustomPassStreamsPlanesScaledByBrightnessThenATrigger()
         {
-            frmHome form = OpenEditor();
-            Harness.Call(form, "tabCustomMode_MouseClick", null, null);
-            Choose(form, "cbPatternCH1", "LED 8");
-            Harness.Call(form, "StopCustomAnimation");
-            Tiles(form, 0)[0].PatternDetail.EffectType = EffectType.Static;
-            Tiles(form, 0)[0].PatternDetail.Color1 = Color.FromArgb(200, 100, 40);
-            Control<TrackBar>(form, "tbPatternBrightCh1").Value = 1;
+            // The applied Custom mode streams from the start and after Configure, without the editor.
+            Harness.NewDirectory();
+            PatternDetailInfo detail = new PatternDetailInfo { EffectType = EffectType.Static, Color1 = Color.FromArgb(200, 100, 40) };
+            List<LedControlInfo>[] applied = { new List<LedControlInfo> { new LedControlInfo { Ch = 0, Type = LedControlType.LedFan, Model = "LED 8", PatternDetail = detail } }, new List<LedControlInfo>() };
+            File.WriteAllText("LedInfo.json", new JObject(new JProperty("LedMode", "Custom"), new JProperty("LedChannelInfo", JArray.FromObject(applied))).ToString());
+            frmHome form = null;
+            string start = Harness.Reports(() => { form = Harness.Open(); Thread.Sleep(300); });
+            string configure = Harness.Reports(() => { Harness.Call(form, "btnConfigure_MouseClick", null, null); Thread.Sleep(300); });
+            foreach (string output in new[] { start, configure })
+            {
+                Assert.Contains(Reports(output, 0x32), report => report[2] == 0 && report[6] == 200);
+                Assert.NotEmpty(Reports(output, 0x33));
+            }
 
-            string output = Harness.Reports(() => Harness.Call(form, "AnimationPass", Harness.Get<List<LedControl>[]>(form, "LedChannel"), true));
-            List<byte[]> planes = Reports(output, 0x32);
+            Harness.Call(form, "btnPatternMode_MouseClick", null, null);
+            Harness.Call(form, "StopCustomAnimation");
+            Control<TrackBar>(form, "tbPatternBrightCh1").Value = 1;
+            string pass = Harness.Reports(() => Harness.Call(form, "AnimationPass", Harness.Get<List<LedControl>[]>(form, "LedChannel"), true));
+            List<byte[]> planes = Reports(pass, 0x32);
             Assert.Equal(3, planes.Count);
             for (int plane = 0; plane < 3; plane++)
             {
                 Assert.Equal(new byte[] { 0, 0, 8, (byte)plane }, planes[plane].Skip(2).Take(4));
                 Assert.All(planes[plane].Skip(6).Take(8), value => Assert.Equal(new byte[] { 50, 25, 10 }[plane], value));
             }
-            Assert.Single(Reports(output, 0x33));
+            Assert.Single(Reports(pass, 0x33));
+
+            // What the editor changed and Cancel discarded is not sent.
+            Tiles(form, 0)[0].PatternDetail.Color1 = Color.Black;
+            string cancel = Harness.Reports(() => { Harness.Call(form, "btnPatternCancel_MouseClick", null, null); Thread.Sleep(300); });
+            Assert.All(Reports(cancel, 0x32).Where(report => report[5] == 0), report => Assert.Equal(50, report[6]));
+            Assert.NotEmpty(Reports(cancel, 0x32));
             form.Close();
         }
 

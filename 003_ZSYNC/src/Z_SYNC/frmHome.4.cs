@@ -53,18 +53,7 @@ namespace Z_SYNC
             this.StopCustomAnimation();
             this.StopRazerSync();
 
-            for (int group = 1; group <= 2; group++)
-            {
-                this.RemoveAllLedControl(group);
-                foreach (LedControlInfo info in this.LedChannelInfo[group - 1])
-                {
-                    if (info.Type == LedControlType.LedStripBar)
-                        this.AddStripBar(group, info.Ch, info.Model, CopyPatternDetail(info.PatternDetail));
-                    else
-                        this.AddFan(group, info.Ch, info.Model, CopyPatternDetail(info.PatternDetail));
-                }
-            }
-            this.ResetPositionLedControls();
+            this.LoadLedChannelInfo();
             // The combos' handlers find the tiles built and only confirm their model.
             this.cbPatternCH1.SelectedItem = this.LedChannelInfo[0].Count > 0 ? this.LedChannelInfo[0][0].Model : "Disconnected";
             this.cbPatternCH2.SelectedItem = this.LedChannelInfo[1].Count > 0 ? this.LedChannelInfo[1][0].Model : "Disconnected";
@@ -84,6 +73,26 @@ namespace Z_SYNC
                 this.threadCustomAnimation = this.StartAnimation(this.LedChannel, true);
             else
                 this.StartRazerSync();
+        }
+
+        /// <summary>
+        /// Rebuilds the editor's tiles, in the current mode, from the applied channels. Its callers
+        /// stop the threads that walk LedChannel first.
+        /// </summary>
+        private void LoadLedChannelInfo()
+        {
+            for (int group = 1; group <= 2; group++)
+            {
+                this.RemoveAllLedControl(group);
+                foreach (LedControlInfo info in this.LedChannelInfo[group - 1])
+                {
+                    if (info.Type == LedControlType.LedStripBar)
+                        this.AddStripBar(group, info.Ch, info.Model, CopyPatternDetail(info.PatternDetail));
+                    else
+                        this.AddFan(group, info.Ch, info.Model, CopyPatternDetail(info.PatternDetail));
+                }
+            }
+            this.ResetPositionLedControls();
         }
 
         private static PatternDetailInfo CopyPatternDetail(PatternDetailInfo patternDetail)
@@ -451,8 +460,8 @@ namespace Z_SYNC
         }
 
         /// <summary>
-        /// Saves the editor's tiles and the current mode, starts that mode's output, stops the
-        /// others and returns home.
+        /// Saves the editor's tiles and the current mode, sends them in Pattern mode and returns
+        /// home, where LoadLedChannelInfoHome starts the Custom or Chroma output.
         /// </summary>
         private void btnPatternApply_MouseClick(object sender, MouseEventArgs e)
         {
@@ -463,15 +472,8 @@ namespace Z_SYNC
             JObject ledInfo = new JObject(new JProperty("LedMode", this.LedMode.ToString()), new JProperty("LedChannelInfo", JArray.FromObject(this.LedChannelInfo)));
             File.WriteAllText(LedInfoFile, ledInfo.ToString());
 
-            this.StopPatternAnimation();
-            this.StopCustomAnimation();
-            this.StopRazerSync();
             if (this.LedMode == LedModeType.Pattern)
                 this.SyncLedControls();
-            else if (this.LedMode == LedModeType.Custom)
-                this.threadCustomAnimation = this.StartAnimation(this.LedChannel, true);
-            else
-                this.StartRazerSync();
 
             this.btnBack_MouseClick(sender, e);
         }
@@ -500,15 +502,14 @@ namespace Z_SYNC
         /// <summary>
         /// Rebuilds the home tiles from LedChannelInfo: eight entries a group, the tile of channel
         /// i at index i, null where the group has none; then the home animation runs them. The
-        /// editor's previews stop, but for the applied mode's output.
+        /// editor's previews stop; an applied Custom or Chroma mode's output runs on editor tiles
+        /// rebuilt from LedChannelInfo.
         /// </summary>
         private void LoadLedChannelInfoHome()
         {
             this.StopPatternAnimation();
-            if (this.LedMode != LedModeType.Custom)
-                this.StopCustomAnimation();
-            if (this.LedMode != LedModeType.Chroma)
-                this.StopRazerSync();
+            this.StopCustomAnimation();
+            this.StopRazerSync();
             this.StopHomeAnimation();
             for (int group = 1; group <= 2; group++)
             {
@@ -532,6 +533,13 @@ namespace Z_SYNC
                 (group == 1 ? this.lbPatternCH1 : this.lbPatternCH2).Text = infos.Count > 0 ? infos[0].Model : "Disconnected";
             }
             this.threadHomeAnimation = this.StartAnimation(this.HomeLedChannel, false);
+
+            if (this.LedMode != LedModeType.Pattern)
+                this.LoadLedChannelInfo();
+            if (this.LedMode == LedModeType.Custom)
+                this.threadCustomAnimation = this.StartAnimation(this.LedChannel, true);
+            else if (this.LedMode == LedModeType.Chroma)
+                this.StartRazerSync();
         }
 
         private void RemoveAllLedControlHome(int group)

@@ -13,6 +13,10 @@ namespace OBVEREX {
             if (disposing && (components != null)) {
                 components.Dispose();
             }
+            if (disposing && (bitmap != null)) {
+                g.Dispose();
+                bitmap.Dispose();
+            }
             base.Dispose(disposing);
         }
 

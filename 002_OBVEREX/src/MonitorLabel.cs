@@ -106,8 +106,17 @@ namespace OBVEREX {
         }
 
         private void CreateBitmap(int width, int height) {
+            // A style set again replaces the bitmap and graphics: the icon is drawn into the new
+            // ones before the old ones are released.
+            Bitmap oldBitmap = bitmap;
+            Graphics oldGraphics = g;
             bitmap = new Bitmap(width, height);
             g = Graphics.FromImage(bitmap);
+            if (oldBitmap != null) {
+                DrawIcon();
+                oldGraphics.Dispose();
+                oldBitmap.Dispose();
+            }
         }
 
         private void DrawIcon() {
@@ -152,7 +161,12 @@ namespace OBVEREX {
 
             // The icon is scaled to fill the bitmap, which has the picIcon size of 31×31 in both
             // styles.
-            g.DrawImage(icon, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, icon.Size.Width, icon.Size.Height, GraphicsUnit.Pixel, GetColorMap(oldColor, newColor));
+            // Each read of a resource makes a new bitmap: it and the remap table are released once
+            // drawn.
+            using (icon)
+            using (ImageAttributes imageAttributes = GetColorMap(oldColor, newColor)) {
+                g.DrawImage(icon, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, icon.Size.Width, icon.Size.Height, GraphicsUnit.Pixel, imageAttributes);
+            }
 
             picIcon.Image = bitmap;
             picIcon.Invalidate();

@@ -105,6 +105,8 @@ namespace Z_SYNC.Tests
 
             for (int start = 0; start < 2; start++)
             {
+                // Each start from another working directory, as from a shortcut.
+                Harness.NewDirectory(false);
                 form = Harness.Open();
                 Assert.Equal(1, Control<ComboBox>(form, "cbSkin").SelectedIndex);
                 Assert.Equal(Color.FromArgb(57, 59, 62).ToArgb(), Control<Panel>(form, "panLeft").BackColor.ToArgb());
@@ -239,10 +241,10 @@ namespace Z_SYNC.Tests
             Harness.NewDirectory();
             PatternDetailInfo detail = new PatternDetailInfo { EffectType = EffectType.Static, Color1 = Color.FromArgb(200, 100, 40) };
             List<LedControlInfo>[] applied = { new List<LedControlInfo> { new LedControlInfo { Ch = 0, Type = LedControlType.LedFan, Model = "LED 8", PatternDetail = detail } }, new List<LedControlInfo>() };
-            File.WriteAllText("LedInfo.json", new JObject(new JProperty("LedMode", "Custom"), new JProperty("LedChannelInfo", JArray.FromObject(applied))).ToString());
+            File.WriteAllText(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "LedInfo.json"), new JObject(new JProperty("LedMode", "Custom"), new JProperty("LedChannelInfo", JArray.FromObject(applied))).ToString());
             frmHome form = null;
-            string start = Harness.Reports(() => { form = Harness.Open(); Thread.Sleep(300); });
-            string configure = Harness.Reports(() => { Harness.Call(form, "btnConfigure_MouseClick", null, null); Thread.Sleep(300); });
+            string start = Harness.Reports(() => { form = Harness.Open(); Harness.Pump(300); });
+            string configure = Harness.Reports(() => { Harness.Call(form, "btnConfigure_MouseClick", null, null); Harness.Pump(300); });
             foreach (string output in new[] { start, configure })
             {
                 Assert.Contains(Reports(output, 0x32), report => report[2] == 0 && report[6] == 200);
@@ -264,7 +266,7 @@ namespace Z_SYNC.Tests
 
             // What the editor changed and Cancel discarded is not sent.
             Tiles(form, 0)[0].PatternDetail.Color1 = Color.Black;
-            string cancel = Harness.Reports(() => { Harness.Call(form, "btnPatternCancel_MouseClick", null, null); Thread.Sleep(300); });
+            string cancel = Harness.Reports(() => { Harness.Call(form, "btnPatternCancel_MouseClick", null, null); Harness.Pump(300); });
             Assert.All(Reports(cancel, 0x32).Where(report => report[5] == 0), report => Assert.Equal(50, report[6]));
             Assert.NotEmpty(Reports(cancel, 0x32));
             form.Close();
@@ -279,7 +281,7 @@ namespace Z_SYNC.Tests
             RzChromaBroadcastAPI.colors[0] = Color.FromArgb(7, 8, 9);
             string output = Harness.Reports(() =>
             {
-                Thread.Sleep(300);
+                Harness.Pump(300);
                 Harness.Call(form, "StopRazerSync");
             });
             RzChromaBroadcastAPI.colors[0] = Color.Black;

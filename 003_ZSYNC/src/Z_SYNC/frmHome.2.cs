@@ -971,8 +971,15 @@ namespace Z_SYNC
                     for (int i = 0; i < LedChannel.Length; i++)
                     {
                         // Channel index 0 uses tbPatternBrightCh1; every other index uses
-                        // tbPatternBrightCh2.
-                        int brightValue = i == 0 ? tbPatternBrightCh1.Value : tbPatternBrightCh2.Value;
+                        // tbPatternBrightCh2. The bars and the channel's list belong to the UI
+                        // thread, so both are read there, and the pass walks a copy of the list.
+                        int brightValue = 0;
+                        LedControl[] ledControlList = null;
+                        this.Invoke((MethodInvoker)delegate
+                        {
+                            brightValue = i == 0 ? tbPatternBrightCh1.Value : tbPatternBrightCh2.Value;
+                            ledControlList = LedChannel[i].ToArray();
+                        });
                         // Maps the track bar's 0–3 positions onto the steps WriteLedColorValues
                         // recognises. A position outside 0–3 keeps the value from the previous
                         // channel, or 100 for the first.
@@ -992,7 +999,6 @@ namespace Z_SYNC
                                 break;
                         }
 
-                        var ledControlList = LedChannel[i];
                         foreach (var ledControl in ledControlList)
                         {
                             if (!ledControl.Connected)

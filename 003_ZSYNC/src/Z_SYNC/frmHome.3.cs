@@ -202,8 +202,13 @@ namespace Z_SYNC
             List<Color> newColor = new List<Color>();
             for (int i = 0; i < 256; i++) { newColor.Add(Color.FromArgb(i, color.R, color.G, color.B)); }
 
-            gBack.DrawImage(Z_SYNC.Properties.Resources.back, new Rectangle(0, 0, this.bmpBack.Width, this.bmpBack.Height),
-                            0, 0, Z_SYNC.Properties.Resources.back.Size.Width, Z_SYNC.Properties.Resources.back.Size.Height, GraphicsUnit.Pixel, GetColorMap(oldColor, newColor));
+            // Each read of a resource makes a new bitmap: it and the remap table are released once drawn.
+            using (Image icon = Z_SYNC.Properties.Resources.back)
+            using (ImageAttributes imageAttributes = GetColorMap(oldColor, newColor))
+            {
+                gBack.DrawImage(icon, new Rectangle(0, 0, this.bmpBack.Width, this.bmpBack.Height),
+                                0, 0, icon.Size.Width, icon.Size.Height, GraphicsUnit.Pixel, imageAttributes);
+            }
             // The button keeps the same bitmap object, so Invalidate is what forces the new pixels
             // onto the screen.
             this.btnBack.Image = this.bmpBack;
@@ -220,8 +225,12 @@ namespace Z_SYNC
             List<Color> newColor = new List<Color>();
             for (int i = 0; i < 256; i++) { newColor.Add(Color.FromArgb(i, color.R, color.G, color.B)); }
 
-            gMin.DrawImage(Z_SYNC.Properties.Resources.icon_min, new Rectangle(0, 0, this.bmpMin.Width, this.bmpMin.Height),
-                           0, 0, Z_SYNC.Properties.Resources.icon_min.Size.Width, Z_SYNC.Properties.Resources.icon_min.Size.Height, GraphicsUnit.Pixel, GetColorMap(oldColor, newColor));
+            using (Image icon = Z_SYNC.Properties.Resources.icon_min)
+            using (ImageAttributes imageAttributes = GetColorMap(oldColor, newColor))
+            {
+                gMin.DrawImage(icon, new Rectangle(0, 0, this.bmpMin.Width, this.bmpMin.Height),
+                               0, 0, icon.Size.Width, icon.Size.Height, GraphicsUnit.Pixel, imageAttributes);
+            }
             this.btnMin.Image = this.bmpMin;
             this.btnMin.Invalidate();
         }
@@ -236,8 +245,12 @@ namespace Z_SYNC
             List<Color> newColor = new List<Color>();
             for (int i = 0; i < 256; i++) { newColor.Add(Color.FromArgb(i, color.R, color.G, color.B)); }
 
-            gClose.DrawImage(Z_SYNC.Properties.Resources.icon_close, new Rectangle(0, 0, this.bmpClose.Width, this.bmpClose.Height),
-                             0, 0, Z_SYNC.Properties.Resources.icon_close.Size.Width, Z_SYNC.Properties.Resources.icon_close.Size.Height, GraphicsUnit.Pixel, GetColorMap(oldColor, newColor));
+            using (Image icon = Z_SYNC.Properties.Resources.icon_close)
+            using (ImageAttributes imageAttributes = GetColorMap(oldColor, newColor))
+            {
+                gClose.DrawImage(icon, new Rectangle(0, 0, this.bmpClose.Width, this.bmpClose.Height),
+                                 0, 0, icon.Size.Width, icon.Size.Height, GraphicsUnit.Pixel, imageAttributes);
+            }
             this.btnClose.Image = this.bmpClose;
             this.btnClose.Invalidate();
         }
@@ -256,8 +269,12 @@ namespace Z_SYNC
             List<Color> newColor = new List<Color>();
             for (int i = 0; i < 256; i++) { newColor.Add(Color.FromArgb(i, color.R, color.G, color.B)); }
 
-            gPlusBig.DrawImage(Z_SYNC.Properties.Resources.icon_plus_big, new Rectangle(0, 0, this.bmpPlusBig.Width, this.bmpPlusBig.Height),
-                               0, 0, Z_SYNC.Properties.Resources.icon_plus_big.Size.Width, Z_SYNC.Properties.Resources.icon_plus_big.Size.Height, GraphicsUnit.Pixel, GetColorMap(oldColor, newColor));
+            using (Image icon = Z_SYNC.Properties.Resources.icon_plus_big)
+            using (ImageAttributes imageAttributes = GetColorMap(oldColor, newColor))
+            {
+                gPlusBig.DrawImage(icon, new Rectangle(0, 0, this.bmpPlusBig.Width, this.bmpPlusBig.Height),
+                                   0, 0, icon.Size.Width, icon.Size.Height, GraphicsUnit.Pixel, imageAttributes);
+            }
             // Both buttons reference the same bitmap, so both have to be invalidated.
             this.btnPatternFanPlusCh1.Image = this.bmpPlusBig;
             this.btnPatternFanPlusCh2.Image = this.bmpPlusBig;
@@ -278,8 +295,12 @@ namespace Z_SYNC
             List<Color> newColor = new List<Color>();
             for (int i = 0; i < 256; i++) { newColor.Add(Color.FromArgb(i, color.R, color.G, color.B)); }
 
-            gPlusSmall.DrawImage(Z_SYNC.Properties.Resources.icon_plus_small, new Rectangle(0, 0, this.bmpPlusSmall.Width, this.bmpPlusSmall.Height),
-                                 0, 0, Z_SYNC.Properties.Resources.icon_plus_small.Size.Width, Z_SYNC.Properties.Resources.icon_plus_small.Size.Height, GraphicsUnit.Pixel, GetColorMap(oldColor, newColor));
+            using (Image icon = Z_SYNC.Properties.Resources.icon_plus_small)
+            using (ImageAttributes imageAttributes = GetColorMap(oldColor, newColor))
+            {
+                gPlusSmall.DrawImage(icon, new Rectangle(0, 0, this.bmpPlusSmall.Width, this.bmpPlusSmall.Height),
+                                     0, 0, icon.Size.Width, icon.Size.Height, GraphicsUnit.Pixel, imageAttributes);
+            }
             this.btnPatternStripBarPlusCh1.Image = this.bmpPlusSmall;
             this.btnPatternStripBarPlusCh2.Image = this.bmpPlusSmall;
             this.btnPatternStripBarPlusCh1.Invalidate();
@@ -321,9 +342,8 @@ namespace Z_SYNC
             configInfo.AccentColor = this.btnAccentColor.BackColor;
 
             string json = Newtonsoft.Json.JsonConvert.SerializeObject(configInfo);
-            // A relative path, so it resolves against the current working directory. Any existing
-            // file is overwritten.
-            File.WriteAllText("ConfigInfo.json", json);
+            // Beside the program, whatever the working directory. Any existing file is overwritten.
+            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigInfo.json"), json);
         }
 
         /// <summary>
@@ -335,14 +355,14 @@ namespace Z_SYNC
             try
             {
                 ConfigInfo configInfo = null;
-                if (File.Exists("ConfigInfo.json") == false)
+                if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigInfo.json")) == false)
                 {
                     // No file yet, so the ConfigInfo defaults are used.
                     configInfo = new ConfigInfo();
                 }
                 else
                 {
-                    configInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<ConfigInfo>(File.ReadAllText("ConfigInfo.json"));
+                    configInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<ConfigInfo>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigInfo.json")));
                 }
 
                 this.cbLanguage.SelectedIndex = (int)configInfo.Language;

@@ -15,9 +15,9 @@ namespace Z_SYNC
     public partial class frmHome : Form
     {
         /// <summary>
-        /// The applied LED mode and channels, beside ConfigInfo.json in the working directory.
+        /// The applied LED mode and channels, beside ConfigInfo.json in the program's folder.
         /// </summary>
-        private const string LedInfoFile = "LedInfo.json";
+        private static readonly string LedInfoFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LedInfo.json");
 
         /// <summary>
         /// The program's own id towards the Chroma broadcast service.
@@ -407,9 +407,16 @@ namespace Z_SYNC
         {
             for (int i = 0; i < channels.Length; i++)
             {
-                // The bar's 0-3 as the steps WriteLedColorValues knows, as in RazerSyncListenerFunc.
-                int bright = new[] { 0, 33, 66, 100 }[i == 0 ? this.tbPatternBrightCh1.Value : this.tbPatternBrightCh2.Value];
-                foreach (LedControl control in channels[i].ToArray())
+                // The bar's 0-3 as the steps WriteLedColorValues knows, and a copy of the list, both
+                // read on the UI thread as in RazerSyncListenerFunc.
+                int bright = 0;
+                LedControl[] controls = null;
+                this.Invoke((MethodInvoker)delegate
+                {
+                    bright = new[] { 0, 33, 66, 100 }[i == 0 ? this.tbPatternBrightCh1.Value : this.tbPatternBrightCh2.Value];
+                    controls = channels[i].ToArray();
+                });
+                foreach (LedControl control in controls)
                 {
                     if (control == null || !control.Connected)
                         continue;

@@ -11,6 +11,11 @@ namespace Z_SYNC
 {
     public partial class frmHome : Form
     {
+        /// <summary>
+        /// The language, skin and colours, beside the program whatever the working directory.
+        /// </summary>
+        private static readonly string ConfigInfoFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigInfo.json");
+
         public void SetAllAccentColor(Color accentColor)
         {
             // The button's BackColor also stores the current accent colour, because SaveConfig
@@ -342,8 +347,8 @@ namespace Z_SYNC
             configInfo.AccentColor = this.btnAccentColor.BackColor;
 
             string json = Newtonsoft.Json.JsonConvert.SerializeObject(configInfo);
-            // Beside the program, whatever the working directory. Any existing file is overwritten.
-            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigInfo.json"), json);
+            // Any existing file is overwritten.
+            File.WriteAllText(ConfigInfoFile, json);
         }
 
         /// <summary>
@@ -355,14 +360,14 @@ namespace Z_SYNC
             try
             {
                 ConfigInfo configInfo = null;
-                if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigInfo.json")) == false)
+                if (File.Exists(ConfigInfoFile) == false)
                 {
                     // No file yet, so the ConfigInfo defaults are used.
                     configInfo = new ConfigInfo();
                 }
                 else
                 {
-                    configInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<ConfigInfo>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigInfo.json")));
+                    configInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<ConfigInfo>(File.ReadAllText(ConfigInfoFile));
                 }
 
                 this.cbLanguage.SelectedIndex = (int)configInfo.Language;

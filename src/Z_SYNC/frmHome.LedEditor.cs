@@ -215,8 +215,8 @@ namespace Z_SYNC
         }
 
         /// <summary>
-        /// The scheme of the detail handlers in frmHome.2.cs: the ticked tiles take the effect,
-        /// else the selected one; the panel then shows that effect's editors.
+        /// The scheme of the detail handlers in frmHome.PatternDetail.cs: the ticked tiles take the
+        /// effect, else the selected one; the panel then shows that effect's editors.
         /// </summary>
         private void cbPatternEffect_SelectedIndexChanged(object sender, EventArgs e)
         {

@@ -30,7 +30,7 @@ namespace Z_SYNC
             this.panLeft = new Panel();
             this.panLogo = new Panel();
             this.picLogo = new PictureBox();
-            this.pictureBox9 = new PictureBox();
+            this.picLogoLine = new PictureBox();
             this.btnHome = new Button();
             this.btnConfigure = new Button();
             this.btnOption = new Button();
@@ -171,7 +171,7 @@ namespace Z_SYNC
             this.panOptionSetting.SuspendLayout();
             this.contextMenuStrip1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.picLogo)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox9)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picLogoLine)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.picZSYNC)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.picTopLine)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.picHomeSystemLine)).BeginInit();
@@ -192,7 +192,7 @@ namespace Z_SYNC
             // panLeft
             //
             this.panLeft.BackColor = Color.FromArgb(50, 56, 70);
-            this.panLeft.Controls.AddRange(new Control[] { this.panLogo, this.pictureBox9, this.btnHome, this.btnConfigure, this.btnOption });
+            this.panLeft.Controls.AddRange(new Control[] { this.panLogo, this.picLogoLine, this.btnHome, this.btnConfigure, this.btnOption });
             this.panLeft.Location = new Point(0, 0);
             this.panLeft.Name = "panLeft";
             this.panLeft.Size = new Size(200, 800);
@@ -205,10 +205,10 @@ namespace Z_SYNC
             this.picLogo.Location = new Point(0, 0);
             this.picLogo.Name = "picLogo";
             this.picLogo.Size = new Size(200, 120);
-            this.pictureBox9.BackColor = Color.FromArgb(85, 92, 108);
-            this.pictureBox9.Location = new Point(0, 130);
-            this.pictureBox9.Name = "pictureBox9";
-            this.pictureBox9.Size = new Size(200, 1);
+            this.picLogoLine.BackColor = Color.FromArgb(85, 92, 108);
+            this.picLogoLine.Location = new Point(0, 130);
+            this.picLogoLine.Name = "picLogoLine";
+            this.picLogoLine.Size = new Size(200, 1);
             this.btnHome.FlatAppearance.BorderSize = 0;
             this.btnHome.FlatStyle = FlatStyle.Flat;
             this.btnHome.Location = new Point(0, 140);
@@ -899,7 +899,7 @@ namespace Z_SYNC
             this.panOptionSetting.PerformLayout();
             this.contextMenuStrip1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.picLogo)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox9)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picLogoLine)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.picZSYNC)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.picTopLine)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.picHomeSystemLine)).EndInit();

@@ -76,11 +76,11 @@ namespace Z_SYNC
             }
 
             // The first readings are shown at once; the CPU load has one from the next tick on.
-            this.threadMonitor_Tick(this, EventArgs.Empty);
-            this.threadMonitor = new System.Windows.Forms.Timer();
-            this.threadMonitor.Interval = 1000;
-            this.threadMonitor.Tick += threadMonitor_Tick;
-            this.threadMonitor.Start();
+            this.timerMonitor_Tick(this, EventArgs.Empty);
+            this.timerMonitor = new System.Windows.Forms.Timer();
+            this.timerMonitor.Interval = 1000;
+            this.timerMonitor.Tick += timerMonitor_Tick;
+            this.timerMonitor.Start();
         }
 
         private OBVEREX.MonitorLabel AddMonitorLabel(OBVEREX.MonitorLabel.MonitorLabelStyle style, ISensor sensor, Control parent, Point location)
@@ -98,7 +98,7 @@ namespace Z_SYNC
         /// Refreshes the sensors and gives each label and chart its sensor's reading; sensors
         /// with no reading yet are skipped.
         /// </summary>
-        private void threadMonitor_Tick(object sender, EventArgs e)
+        private void timerMonitor_Tick(object sender, EventArgs e)
         {
             this.computer.Accept(this.updateVisitor);
 
@@ -118,7 +118,7 @@ namespace Z_SYNC
 
         private void StopMonitor()
         {
-            this.threadMonitor.Stop();
+            this.timerMonitor.Stop();
             this.computer.Close();
         }
     }

@@ -120,7 +120,7 @@ namespace Z_SYNC
         private System.Windows.Forms.PictureBox picLogo;
         private System.Windows.Forms.PictureBox picZSYNC;
         private System.Windows.Forms.PictureBox picTopLine;
-        private System.Windows.Forms.PictureBox pictureBox9;
+        private System.Windows.Forms.PictureBox picLogoLine;
         private System.Windows.Forms.Button btnPatternSyncMode;
         private System.Windows.Forms.ComboBox cbPatternEffect;
         private System.Windows.Forms.Label lbPatternCh1BrightG4;
@@ -155,9 +155,9 @@ namespace Z_SYNC
         #region Field
 
         /// <summary>
-        /// Language
+        /// Font of the menu items and the editor's tabs
         /// </summary>
-        private FontFamily notoSans = new FontFamily("Arial");
+        private FontFamily menuFontFamily = new FontFamily("Arial");
 
         /// <summary>
         /// 폼 드래그 여부
@@ -337,9 +337,9 @@ namespace Z_SYNC
         private Thread threadHomeAnimation = null;
 
         /// <summary>
-        /// 모니터링 Thread
+        /// 모니터링 Timer
         /// </summary>
-        private System.Windows.Forms.Timer threadMonitor = null;
+        private System.Windows.Forms.Timer timerMonitor = null;
 
         /// <summary>
         /// 마우스 드래그 여부
@@ -361,21 +361,21 @@ namespace Z_SYNC
                 {
                     // Set to true when some control already holds channel i, and then i is
                     // skipped.
-                    bool isNonChannel = false;
+                    bool isChannelTaken = false;
                     for (int j = 0; j < this.LedChannel.Length; j++)
                     {
                         foreach (OBVEREX.LedControl control in this.LedChannel[j])
                         {
                             if (control.Ch == i)
                             {
-                                isNonChannel = true;
+                                isChannelTaken = true;
                                 // This break leaves only the inner loop, so the other group is
                                 // still scanned, which does not change the result.
                                 break;
                             }
                         }
                     }
-                    if (isNonChannel == false)
+                    if (isChannelTaken == false)
                     {
                         return i;
                     }
@@ -466,9 +466,9 @@ namespace Z_SYNC
         private void frmHome_Load(object sender, EventArgs e)
         {
             // FontText
-            this.btnHome.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Bold, GraphicsUnit.Pixel);
-            this.btnConfigure.Font = new System.Drawing.Font(notoSans, 14, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.btnOption.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.btnHome.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel);
+            this.btnConfigure.Font = new System.Drawing.Font(menuFontFamily, 14, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.btnOption.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
 
             // 팬의 정보 로딩
             this.LoadConfig();
@@ -480,9 +480,9 @@ namespace Z_SYNC
             this.LoadLedModeInfo();
             // The tab fonts read LedMode, so they must come after the loading calls above. The tab
             // click handlers later use the bold tab as their "already active" marker.
-            this.tabPatternMode.Font = new System.Drawing.Font(notoSans, 15, this.LedMode == LedModeType.Pattern ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
-            this.tabCustomMode.Font = new System.Drawing.Font(notoSans, 15, this.LedMode == LedModeType.Custom ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
-            this.tabChromaMode.Font = new System.Drawing.Font(notoSans, 15, this.LedMode == LedModeType.Chroma ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabPatternMode.Font = new System.Drawing.Font(menuFontFamily, 15, this.LedMode == LedModeType.Pattern ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabCustomMode.Font = new System.Drawing.Font(menuFontFamily, 15, this.LedMode == LedModeType.Custom ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabChromaMode.Font = new System.Drawing.Font(menuFontFamily, 15, this.LedMode == LedModeType.Chroma ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
             this.SetAllMenuTextColor();
 
             // 홈의 LED Channel 정보 로딩
@@ -512,9 +512,9 @@ namespace Z_SYNC
             LoadLedChannelInfoHome();
 
             // Text Bold 처리
-            this.btnHome.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Bold, GraphicsUnit.Pixel);
-            this.btnConfigure.Font = new System.Drawing.Font(notoSans, 14, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.btnOption.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.btnHome.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel);
+            this.btnConfigure.Font = new System.Drawing.Font(menuFontFamily, 14, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.btnOption.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
             this.SetAllMenuTextColor();
 
             // 패널 visible
@@ -545,9 +545,9 @@ namespace Z_SYNC
 
 
             // Text Bold 처리
-            this.btnHome.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.btnConfigure.Font = new System.Drawing.Font(notoSans, 14, FontStyle.Bold, GraphicsUnit.Pixel);
-            this.btnOption.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.btnHome.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.btnConfigure.Font = new System.Drawing.Font(menuFontFamily, 14, FontStyle.Bold, GraphicsUnit.Pixel);
+            this.btnOption.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
             this.SetAllMenuTextColor();
 
             // 패널 visible
@@ -576,9 +576,9 @@ namespace Z_SYNC
 
 
             // Text Bold 처리
-            this.btnHome.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.btnConfigure.Font = new System.Drawing.Font(notoSans, 14, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.btnOption.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Bold, GraphicsUnit.Pixel);
+            this.btnHome.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.btnConfigure.Font = new System.Drawing.Font(menuFontFamily, 14, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.btnOption.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel);
             this.SetAllMenuTextColor();
 
             // 패널 visible
@@ -655,9 +655,9 @@ namespace Z_SYNC
         private void btnPatternMode_MouseClick(object sender, MouseEventArgs e)
         {
             // Pattern의 Tab Text Bold 처리
-            this.tabPatternMode.Font = new System.Drawing.Font(notoSans, 15, this.LedMode == LedModeType.Pattern ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
-            this.tabCustomMode.Font = new System.Drawing.Font(notoSans, 15, this.LedMode == LedModeType.Custom ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
-            this.tabChromaMode.Font = new System.Drawing.Font(notoSans, 15, this.LedMode == LedModeType.Chroma ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabPatternMode.Font = new System.Drawing.Font(menuFontFamily, 15, this.LedMode == LedModeType.Pattern ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabCustomMode.Font = new System.Drawing.Font(menuFontFamily, 15, this.LedMode == LedModeType.Custom ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabChromaMode.Font = new System.Drawing.Font(menuFontFamily, 15, this.LedMode == LedModeType.Chroma ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
             this.SetAllMenuTextColor();
 
             // Opens the editor for the current LedMode; if LedMode is none of the three, nothing
@@ -741,9 +741,9 @@ namespace Z_SYNC
             }
             
             
-            this.tabPatternMode.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Bold, GraphicsUnit.Pixel);
-            this.tabCustomMode.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.tabChromaMode.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabPatternMode.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel);
+            this.tabCustomMode.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabChromaMode.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
             this.SetAllMenuTextColor();
         }
 
@@ -761,9 +761,9 @@ namespace Z_SYNC
                 this.btnHomeCustomMode_MouseClick(sender, e);
             }
 
-            this.tabPatternMode.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.tabCustomMode.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Bold, GraphicsUnit.Pixel);
-            this.tabChromaMode.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabPatternMode.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabCustomMode.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel);
+            this.tabChromaMode.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
             this.SetAllMenuTextColor();
         }
 
@@ -782,9 +782,9 @@ namespace Z_SYNC
                 this.btnHomeChromaMode_MouseClick(sender, e);
             }
 
-            this.tabPatternMode.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.tabCustomMode.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.tabChromaMode.Font = new System.Drawing.Font(notoSans, 15, FontStyle.Bold, GraphicsUnit.Pixel);
+            this.tabPatternMode.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabCustomMode.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.tabChromaMode.Font = new System.Drawing.Font(menuFontFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel);
             this.SetAllMenuTextColor();
         }
 

@@ -41,7 +41,7 @@ namespace Z_SYNC.Tests
             Harness.NewDirectory();
             frmHome form = Harness.Open();
             Thread.Sleep(200);
-            Harness.Call(form, "threadMonitor_Tick", null, null);
+            Harness.Call(form, "timerMonitor_Tick", null, null);
 
             MonitorInfo load = Harness.Get<Dictionary<string, MonitorInfo>>(form, "CPUMonitors").Values.First(m => m.Sensor.SensorType == SensorType.Load);
             Assert.Matches(@"^\d+\.\d %$", Text(load.HomeLabel));

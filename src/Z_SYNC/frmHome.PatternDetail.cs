@@ -98,7 +98,7 @@ namespace Z_SYNC
                 // becomes 127.
                 for (int i = 0; i < ledCount; i++)
                 {
-                    ledColor[i] = Color.FromArgb((byte)(ledColor[i].R >> 1), (byte)(ledColor[i].G >> 1), (byte)(ledColor[i].B >> 1));
+                    ledColor[i] = Color.FromArgb(ledColor[i].R >> 1, ledColor[i].G >> 1, ledColor[i].B >> 1);
                 }
             }
             else if (bright == 33)
@@ -106,7 +106,7 @@ namespace Z_SYNC
                 // 33 quarters each component, so R 200 becomes 50 and R 255 becomes 63.
                 for (int i = 0; i < ledCount; i++)
                 {
-                    ledColor[i] = Color.FromArgb((byte)(ledColor[i].R >> 2), (byte)(ledColor[i].G >> 2), (byte)(ledColor[i].B >> 2));
+                    ledColor[i] = Color.FromArgb(ledColor[i].R >> 2, ledColor[i].G >> 2, ledColor[i].B >> 2);
                 }
             }
             else if (bright == 0)
@@ -483,8 +483,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         // Every control is unselected, including disconnected ones. The last
                         // connected ticked control in channel order becomes the selected one.
@@ -536,8 +535,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         ledControl.UnSelected();
                         if (!ledControl.Connected)
@@ -575,8 +573,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         ledControl.UnSelected();
                         if (!ledControl.Connected)
@@ -614,8 +611,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         ledControl.UnSelected();
                         if (!ledControl.Connected)
@@ -663,8 +659,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         ledControl.UnSelected();
                         if (!ledControl.Connected)
@@ -708,8 +703,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         ledControl.UnSelected();
                         if (!ledControl.Connected)
@@ -753,8 +747,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         ledControl.UnSelected();
                         if (!ledControl.Connected)
@@ -797,8 +790,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         ledControl.UnSelected();
                         if (!ledControl.Connected)
@@ -836,8 +828,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         ledControl.UnSelected();
                         if (!ledControl.Connected)
@@ -875,8 +866,7 @@ namespace Z_SYNC
                 LedControl selectedLedControl = null;
                 for (int i = 0; i < LedChannel.Length; i++)
                 {
-                    var ledControlList = LedChannel[i];
-                    foreach (var ledControl in ledControlList)
+                    foreach (var ledControl in LedChannel[i])
                     {
                         ledControl.UnSelected();
                         if (!ledControl.Connected)

@@ -442,13 +442,8 @@ namespace Z_SYNC
             this.cbSelectCH.SelectedIndex = 0;
 
             //버전정보 Get
-            System.Reflection.Assembly assm = System.Reflection.Assembly.GetExecutingAssembly();
-            Version ver = assm.GetName().Version;
-            int major = ver.Major;
-            int minor = ver.Minor;
-            int build = ver.Build;
-            int revision = ver.Revision;
-            lbProgramVersion.Text = major + "." + minor + "." + build;
+            Version ver = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+            lbProgramVersion.Text = ver.Major + "." + ver.Minor + "." + ver.Build;
             // Fixed text, not read from the controller.
             lbFirmwareVersion.Text = "0.7.1";
 
